@@ -92,7 +92,8 @@ public class ReflexVRData : MonoBehaviour
     public void SaveData()
     {
         // The Stroop protocol reads only the wall distance and forces STROOP mode. Otherwise every
-        // setting is read.
+        // setting is read. The Stroop settings are shown first, since GameObject.Find only finds active objects.
+        GameObject.Find("StroopVR").transform.GetChild(0).Find("Paramétrage de la séance/StroopContainer").gameObject.SetActive(true);
         ProtocolStroop = GameObject.Find("Paramétrage de la séance/StroopContainer/ProtocolToggle").GetComponent<Toggle>().isOn;
 
         // The settings panel is reactivated first because GameObject.Find only returns active
