@@ -53,7 +53,7 @@ public class ReflexVRData : MonoBehaviour
 
     public void OnFreeModeChange(bool state)
     {
-
+        FreeMode = state;
     }
 
     public void OnDropdownModeChange(int index)

@@ -33,6 +33,7 @@ public class ReflexVRInitializer : MonoBehaviour
             gData.Mode = _Data.Mode;
             gData.FlatWall = _Data.FlatWall;
             gData.WallAngle = _Data.WallAngle;
+            gData.FreeMode = _Data.FreeMode;
             
 
             // Assigning Slider.value or Toggle.isOn fires their change listeners, so scene

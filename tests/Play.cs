@@ -67,8 +67,9 @@ static class Play
         Menu();
         if (args[0] == "menu")
         {
+            bool image = Get<Image>("AutoStart").enabled;
             Frames(5);
-            Console.WriteLine("scene " + Host.ActiveScene + " image " + Get<Image>("AutoStart").enabled);
+            Console.WriteLine("image " + image + " scene " + Host.ActiveScene);
             return 0;
         }
         Menu<TMP_Dropdown>("ModeDropdown").value = 1;
