@@ -74,14 +74,18 @@ static class Play
         }
         Menu<TMP_Dropdown>("ModeDropdown").value = 1;
         Menu<Button>("StartButton").onClick.Invoke();
+        Frames(1);
         var text = Get<TMP_Text>("CanvasUI/SessionConfigurationPanel_Color/Button/Text");
-        for (int i = 0; i < 200; i++)
+        int pressed = -1;
+        for (int i = 1; i < 250; i++)
         {
             Frames(1);
-            var wait = GameObject.Find("AutoStart").transform.Find("WaitCanvas");
-            if (i % 50 == 2) Console.WriteLine(wait.GetComponentInChildren<Text>().text + " " + wait.Find("Clockwise").GetComponent<Image>().fillAmount.ToString("0.00"));
-            if (text.text != "Lancer la séance") { Console.WriteLine("pressed at " + i + " " + text.text); break; }
+            var wait = GameObject.Find("AutoStart")?.transform.Find("WaitCanvas");
+            if (i % 50 == 2 && wait.gameObject.activeSelf)
+                Console.WriteLine(wait.GetComponentInChildren<Text>().text + " " + wait.Find("Clockwise").GetComponent<Image>().fillAmount.ToString("0.00"));
+            if (pressed < 0 && text.text != "Lancer la séance") pressed = i;
         }
+        Console.WriteLine("pressed at " + pressed + " " + Host.ActiveScene + " " + text.text);
         return 0;
     }
 }
