@@ -455,14 +455,14 @@ public class TextColorBehaviour : MonoBehaviour
         }
         GameObject.Find("ScoreGP").GetComponentInChildren<TextMeshProUGUI>().text = CorrectPressedPercentage.ToString();
 
-        // Ends a wrong-cube round after its timer and lights a new text cube.
+        // Ends a reflex wrong-cube round after its timer and starts the next reflex round.
         if (WrongIsActiv)
         {
             WrongTimer -= Time.deltaTime;
             if (WrongTimer <= 0f)
             {
                 WrongIsActiv = false;
-                StartSetCubeBehaviourModeText();
+                StartSetCubeBehaviourModeColor();
             }
         }
     }
