@@ -149,6 +149,7 @@ public class StroopManager : MonoBehaviour
                 }
                 else
                 {
+                    Destroy(GameObject.Find("ReflexVRData"));
                     SceneManager.LoadScene("ReflexVR_Menu");
                 }
                 return;
