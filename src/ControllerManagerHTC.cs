@@ -63,7 +63,7 @@ public class ControllerManagerHTC : ControllerManager
 
 	public override bool IsLost()
 	{
-		return m_device.hasTracking;
+		return !m_device.hasTracking;
 	}
 
 	public override void Haptic()
