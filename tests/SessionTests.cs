@@ -144,7 +144,7 @@ public class SessionTests
 
         Play.Frames(1, KeyCode.Return);
         Assert.Equal("Arrêter la séance", StartLabel.text);
-        Play.Frames(1, "joystick button 0");
+        Play.Frames(1, KeyCode.Joystick1Button0);
         Assert.Equal("ReflexVR_Session", Host.ActiveScene);
 
         var eye = Play.Get<Camera>("Rig/Camera (eye)");
