@@ -1,5 +1,4 @@
 using System.Collections.Generic;
-using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -131,9 +130,7 @@ public class GameTests
     [Fact]
     public void StroopWordsShowInEnglishAndAnswerInEitherLanguage()
     {
-        var culture = CultureInfo.CurrentUICulture;
-        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-        try
+        Play.InEnglish(() =>
         {
             Play.Session(GameMode.STROOP);
             Game.ColorToPress = "Red";
@@ -145,7 +142,6 @@ public class GameTests
             Game.ColorToPress = french[word];
             Play.Touch(Lit);
             Assert.Equal(1, Game.CorrectPressed);
-        }
-        finally { CultureInfo.CurrentUICulture = culture; }
+        });
     }
 }

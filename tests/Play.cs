@@ -1,5 +1,6 @@
 using System;
 using System.Diagnostics;
+using System.Globalization;
 using System.Linq;
 using TMPro;
 using UnityEngine;
@@ -17,6 +18,15 @@ static class Play
     }
 
     public static void Seconds(float s) { Frames((int)Math.Ceiling(s / Scenes.FrameTime)); }
+
+    /// <summary>Runs the action with an English UI, as I2 reads it, then restores the culture.</summary>
+    public static void InEnglish(Action action)
+    {
+        var culture = CultureInfo.CurrentUICulture;
+        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
+        try { action(); }
+        finally { CultureInfo.CurrentUICulture = culture; }
+    }
 
     public static T Get<T>(string path) { return GameObject.Find(path).GetComponent<T>(); }
 

@@ -1,5 +1,4 @@
 using System;
-using System.Globalization;
 using System.IO;
 using TMPro;
 using UnityEngine;
@@ -127,14 +126,11 @@ public class SessionTests
     [Fact]
     public void ShortcutsTurnStartAndLeave()
     {
-        var culture = CultureInfo.CurrentUICulture;
-        CultureInfo.CurrentUICulture = new CultureInfo("en-US");
-        try
+        Play.InEnglish(() =>
         {
             Play.Session(GameMode.REFLEX);
             Assert.Equal("Start the session", StartLabel.text);
-        }
-        finally { CultureInfo.CurrentUICulture = culture; }
+        });
 
         Play.Session(GameMode.REFLEX);
         Host.axes["HorizontalArrows"] = 1;
