@@ -23,6 +23,8 @@ public class ControllerManagerHTC : ControllerManager
 	void Update()
 	{
 		m_haptic_timer -= Time.deltaTime;
+		m_cliked = !m_stop_trigger_button && m_device.GetPressDown(SteamVR_Controller.ButtonMask.Trigger);
+		m_pressed = !m_stop_trigger_button && m_device.GetPress(SteamVR_Controller.ButtonMask.Trigger);
 
 		// A pulse is fired every frame while the timer is positive, which gives a continuous
 		// vibration for the requested duration.

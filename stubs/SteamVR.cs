@@ -40,14 +40,15 @@ public static class SteamVR_Controller
         public const ulong Trigger = 1ul << 33;
     }
 
-    /// <summary>One device index. The host sets the masks of what is pressed or touched in a frame.</summary>
+    /// <summary>One device index. The host sets the masks of what is pressed or touched in a frame, and of what is held (press).</summary>
     public class Device
     {
-        public ulong pressDown, touchDown, touchUp;
+        public ulong press, pressDown, touchDown, touchUp;
         public bool hasTracking;
         public Vector3 velocity, angularVelocity;
         public ushort lastPulse;
 
+        public bool GetPress(ulong mask) { return (press & mask) != 0; }
         public bool GetPressDown(ulong mask) { return (pressDown & mask) != 0; }
         public bool GetTouchDown(ulong mask) { return (touchDown & mask) != 0; }
         public bool GetTouchUp(ulong mask) { return (touchUp & mask) != 0; }
