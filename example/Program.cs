@@ -78,7 +78,11 @@ public static class Scenes
 
     static Material Mat(string name, float r, float g, float b) { return new Material(name) { color = new Color(r, g, b) }; }
 
-    static readonly string[] Colors = { "Rouge", "Jaune", "Vert", "Bleu", "Violet", "Orange" };
+    /// <summary>The colour options as the localization shows them; the materials keep their French names.</summary>
+    static string[] Colors
+    {
+        get { return I2.Loc.Language.GetLanguage() == "English" ? new[] { "Red", "Yellow", "Green", "Blue", "Purple", "Orange" } : new[] { "Rouge", "Jaune", "Vert", "Bleu", "Violet", "Orange" }; }
+    }
 
     static List<Material> ColorMaterials()
     {
@@ -111,8 +115,8 @@ public static class Scenes
         Make("SequenceInformations", info);
 
         Field("OctaveField", Make("SequenceContainer", settings), "1").gameObject.AddComponent<OctaveUIManager>();
-        Make("ReflexContainer", settings);
-        var stroop = Make("StroopContainer", settings);
+        Make("ReflexContainer", settings, false);
+        var stroop = Make("StroopContainer", settings, false);
         var protocol = Add<Toggle>("ProtocolToggle", stroop);
         var x = Field("CubeMatrixFieldX", stroop, "3");
         var y = Field("CubeMatrixFieldY", stroop, "3");

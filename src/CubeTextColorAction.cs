@@ -47,7 +47,6 @@ public class CubeTextColorAction : MonoBehaviour {
 			{
 				GetComponent<Renderer> ().sharedMaterial = _Behaviour.ActivatedMaterial;
 				NeedActivation = false;
-				_Behaviour.Restart ();
 			}
 		}
 		// Only the lit word answers; it is judged on its text or on its ink.
@@ -56,6 +55,16 @@ public class CubeTextColorAction : MonoBehaviour {
 			string pressed = _Behaviour.ConditionIsTextContent ? _Text.text : _Text.material.name;
 			_Text.text = "";
 			_Behaviour.InputReceived (_ToFrench (pressed) == _ToFrench (_Behaviour.ColorToPress), this.gameObject);
+		}
+	}
+
+	private void OnTriggerExit(Collider other)
+	{
+		// A hit reflex cube shows ActivatedMaterial until the controller leaves it; the next round starts then.
+		if (_Mode == GridGenerationScript.GameMode.REFLEX && GetComponent<Renderer> ().sharedMaterial == _Behaviour.ActivatedMaterial
+			&& (other.gameObject.name == "Controller (left)" || other.gameObject.name == "Controller (right)"))
+		{
+			_Behaviour.Restart ();
 		}
 	}
 

@@ -78,6 +78,8 @@ public class GridGenerationScript : MonoBehaviour
                     holder.name = column.ToString();
                     holder.tag = ((SequenceBehaviour.PianoNote)column).ToString().EndsWith("_D") ? "Semitone" : "Tone";
                     NoteScale.SetPianoNotePitchForClip(holder.transform.Find("Cube").GetComponent<AudioSource>(), column, 1, null);
+                    // A key at rest shows its tag's material: semitones the SemitoneMaterial.
+                    holder.transform.Find("Cube").GetComponent<CubeSequenceAction>().ReleaseCorrectPianoNote();
                 }
             }
         }

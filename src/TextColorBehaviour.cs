@@ -112,6 +112,7 @@ public class TextColorBehaviour : MonoBehaviour
 
         CorrectPressed = 0;
         TotalPressed = 0;
+        CorrectPressedPercentage = 0;
         GameObject.Find("Debug").GetComponent<TextMeshPro>().text = "Score: " + CorrectPressed.ToString() + " / " + TotalPressed.ToString();
         GameObject.Find("Debug").GetComponentInChildren<TextMeshProUGUI>().text = "Score: " + CorrectPressed.ToString() + " / " + TotalPressed.ToString();
 

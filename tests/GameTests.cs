@@ -21,6 +21,7 @@ public class GameTests
     {
         Play.Session(GameMode.SEQUENCE);
         Assert.Equal(1.498f, Key(7).GetComponent<AudioSource>().pitch, 3);
+        Assert.Equal(("Tone", "Semitone"), (Material(Key(0)), Material(Key(1))));
         Start("Sequence");
         Play.Seconds(1.1f);
         Assert.Equal(("Activated", "Pitch: 0"), (Material(Key(0)), Debug));
@@ -76,12 +77,21 @@ public class GameTests
 
         Play.Touch(lit);
         Assert.StartsWith("Score: 1 / 1\nDernier reflexe: ", Debug);
-        Assert.False(lit.GetComponent<CubeTextColorAction>().NeedActivation);
         Play.Seconds(2.6f);
+        Assert.Equal("Activated", Material(lit));
+        Assert.DoesNotContain(Cubes, c => c.GetComponent<CubeTextColorAction>().NeedActivation);
+        Play.Touch(lit, "OnTriggerExit");
+        Play.Seconds(2.6f);
+        Assert.Single(Cubes, c => c.GetComponent<CubeTextColorAction>().NeedActivation);
         Play.Touch(Cubes.First(c => !c.GetComponent<CubeTextColorAction>().NeedActivation));
         Play.Frames(1);
-        Assert.Equal(("Score: 1 / 2", "50"), (Debug.Split('\n')[0], Play.Get<Transform>("ScoreGP").GetComponentInChildren<TMP_Text>().text));
+        var score = Play.Get<Transform>("ScoreGP").GetComponentInChildren<TMP_Text>();
+        Assert.Equal(("Score: 1 / 2", "50"), (Debug.Split('\n')[0], score.text));
+        Play.Get<Slider>("CanvasUI/WallConfigurationPanel/SizeMultiplier/Slider").value = 1.2f;
+        Play.Frames(1);
+        Assert.Equal(("Score: 0 / 0", "0"), (Debug, score.text));
 
+        Start("Color");
         Start("Color");
         Play.Frames(1);
         Assert.Equal("ReflexVR_Menu", Host.ActiveScene);
@@ -132,16 +142,18 @@ public class GameTests
     {
         Play.InEnglish(() =>
         {
-            Play.Session(GameMode.STROOP);
-            Game.ColorToPress = "Red";
+            Play.Session(GameMode.STROOP, () => Play.Menu<TMP_Dropdown>("StroopContainer/ColorToPressDropdown").value = 2);
             Start("Color");
             Play.Seconds(0.3f);
-            Assert.Equal("Press the Red text", Play.Get<TMP_Text>("CanvasUI/PressColorPanel/PressColor").text);
+            Assert.Equal("Press the Green text", Play.Get<TMP_Text>("CanvasUI/PressColorPanel/PressColor").text);
             string word = Lit.transform.Find("Text").GetComponent<TextMeshPro>().text;
             var french = new Dictionary<string, string> { { "Red", "Rouge" }, { "Yellow", "Jaune" }, { "Green", "Vert" }, { "Blue", "Bleu" }, { "Purple", "Violet" }, { "Orange", "Orange" } };
             Game.ColorToPress = french[word];
             Play.Touch(Lit);
             Assert.Equal(1, Game.CorrectPressed);
+            Play.Get<TMP_Dropdown>("CanvasUI/SessionConfigurationPanel_Color/ColorDropdown").value = 3;
+            Play.Seconds(0.3f);
+            Assert.Equal("Press the Blue text", Play.Get<TMP_Text>("CanvasUI/PressColorPanel/PressColor").text);
         });
     }
 }

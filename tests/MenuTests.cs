@@ -11,6 +11,7 @@ public class MenuTests
     public void ModeDropdownShowsOnlyThatModesPanels()
     {
         Play.Menu();
+        Assert.Equal((true, false, false), (Panel("SequenceContainer").activeSelf, Panel("ReflexContainer").activeSelf, Panel("StroopContainer").activeSelf));
         Play.Menu<TMP_Dropdown>("ModeDropdown").value = 1;
         Assert.True(Panel("ReflexContainer").activeSelf);
         Assert.False(Panel("SequenceContainer").activeSelf);
@@ -95,6 +96,7 @@ public class MenuTests
     public void ProtocolToggleHidesItsSettingsAndEnablingSyncsThem()
     {
         Play.Menu();
+        Play.Menu<TMP_Dropdown>("ModeDropdown").value = 2;
         var protocol = Play.Menu<Toggle>("StroopContainer/ProtocolToggle");
         var hidden = protocol.GetComponent<StroopProtocolUI>().m_UIGO;
         protocol.isOn = true;
@@ -113,19 +115,20 @@ public class MenuTests
     public void MatrixAndOctaveFieldsKeepTheirRange()
     {
         Play.Menu();
-        var x = Play.Menu<TMP_InputField>("StroopContainer/CubeMatrixFieldX");
         var octave = Play.Menu<TMP_InputField>("SequenceContainer/OctaveField");
-        foreach (var (typed, kept) in new[] { ("20", "20"), ("21", "1"), ("0", "1"), ("a", "1") })
-        {
-            x.text = typed;
-            Play.Frames(1);
-            Assert.Equal(kept, x.text);
-        }
         foreach (var (typed, kept) in new[] { ("3", "3"), ("4", "1"), ("", "1") })
         {
             octave.text = typed;
             Play.Frames(1);
             Assert.Equal(kept, octave.text);
+        }
+        Play.Menu<TMP_Dropdown>("ModeDropdown").value = 2;
+        var x = Play.Menu<TMP_InputField>("StroopContainer/CubeMatrixFieldX");
+        foreach (var (typed, kept) in new[] { ("20", "20"), ("21", "1"), ("0", "1"), ("a", "1") })
+        {
+            x.text = typed;
+            Play.Frames(1);
+            Assert.Equal(kept, x.text);
         }
     }
 

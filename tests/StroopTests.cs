@@ -149,6 +149,7 @@ public class StroopTests
     {
         Run(Enter(0.1f), 0.1f);
         Assert.Equal("ReflexVR_Menu", Host.ActiveScene);
+        Play.Menu<TMP_Dropdown>("ModeDropdown").value = (int)GridGenerationScript.GameMode.STROOP;
         Play.Menu<Toggle>("StroopContainer/ProtocolToggle").isOn = false;
         Play.Menu<TMP_InputField>("StroopContainer/CubeMatrixFieldX").text = "5";
         Play.Menu<TMP_Dropdown>("ModeDropdown").value = (int)GridGenerationScript.GameMode.REFLEX;
