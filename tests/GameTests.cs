@@ -91,6 +91,7 @@ public class GameTests
         Play.Frames(1);
         Assert.Equal(("Score: 0 / 0", "0"), (Debug, score.text));
 
+        // The reset stopped the session: the first press starts it again, the second leaves.
         Start("Color");
         Start("Color");
         Play.Frames(1);
