@@ -277,8 +277,8 @@ public static class Scenes
         wall.AddComponent<MeshFilter>();
         wall.AddComponent<MeshRenderer>().sharedMaterial = Mat("WallTexture", 1, 1, 1);
 
-        panel.transform.Find("SizeMultiplier/Slider").GetComponent<Slider>().onValueChanged.AddListener(v => utils.ResetCubeSize());
-        panel.transform.Find("WallEspacement/Slider").GetComponent<Slider>().onValueChanged.AddListener(utils.ResetVerticalSpacing);
+        utils.CubeSizeSlider.onValueChanged.AddListener(v => utils.ResetCubeSize());
+        utils.VerticalSpacingSlider.onValueChanged.AddListener(utils.ResetVerticalSpacing);
         panel.transform.Find("Intervalle/InputField").GetComponent<InputField>().onValueChanged.AddListener(text.AssignTextDelay);
         panel.transform.Find("TextIntervalle/InputField").GetComponent<InputField>().onValueChanged.AddListener(text.AssignTextDelay);
         colorButton.onClick.AddListener(text.SetCubeBehaviourMode);

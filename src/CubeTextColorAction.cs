@@ -32,9 +32,14 @@ public class CubeTextColorAction : MonoBehaviour {
 		return _French.ContainsKey (color) ? _French [color] : color;
 	}
 
+	private bool _IsController(Collider other)
+	{
+		return other.gameObject.name == "Controller (left)" || other.gameObject.name == "Controller (right)";
+	}
+
 	private void OnTriggerEnter(Collider other)
 	{
-		if (other.gameObject.name != "Controller (left)" && other.gameObject.name != "Controller (right)")
+		if (!_IsController (other))
 		{
 			return;
 		}
@@ -61,8 +66,7 @@ public class CubeTextColorAction : MonoBehaviour {
 	private void OnTriggerExit(Collider other)
 	{
 		// A hit reflex cube shows ActivatedMaterial until the controller leaves it; the next round starts then.
-		if (_Mode == GridGenerationScript.GameMode.REFLEX && GetComponent<Renderer> ().sharedMaterial == _Behaviour.ActivatedMaterial
-			&& (other.gameObject.name == "Controller (left)" || other.gameObject.name == "Controller (right)"))
+		if (_Mode == GridGenerationScript.GameMode.REFLEX && GetComponent<Renderer> ().sharedMaterial == _Behaviour.ActivatedMaterial && _IsController (other))
 		{
 			_Behaviour.Restart ();
 		}

@@ -71,15 +71,16 @@ public class GridGenerationScript : MonoBehaviour
                 }
 
                 holder.transform.localScale = holder.transform.localScale * size;
-                holder.transform.Find("Cube").GetComponent<CubeInformations>().BaseScale = holder.transform.localScale;
+                Transform cube = holder.transform.Find("Cube");
+                cube.GetComponent<CubeInformations>().BaseScale = holder.transform.localScale;
 
                 if (Mode == GameMode.SEQUENCE)
                 {
                     holder.name = column.ToString();
                     holder.tag = ((SequenceBehaviour.PianoNote)column).ToString().EndsWith("_D") ? "Semitone" : "Tone";
-                    NoteScale.SetPianoNotePitchForClip(holder.transform.Find("Cube").GetComponent<AudioSource>(), column, 1, null);
+                    NoteScale.SetPianoNotePitchForClip(cube.GetComponent<AudioSource>(), column, 1, null);
                     // A key at rest shows its tag's material: semitones the SemitoneMaterial.
-                    holder.transform.Find("Cube").GetComponent<CubeSequenceAction>().ReleaseCorrectPianoNote();
+                    cube.GetComponent<CubeSequenceAction>().ReleaseCorrectPianoNote();
                 }
             }
         }
