@@ -43,8 +43,9 @@ public class GridGenerationScript : MonoBehaviour
         float distance = panel.Find("WallDistance/Slider").GetComponent<Slider>().value;
         float spacing = panel.Find("WallEspacement/Slider").GetComponent<Slider>().value;
         float size = panel.Find("SizeMultiplier/Slider").GetComponent<Slider>().value;
-        CubeMatrix = new Vector2(int.Parse(panel.Find("CubeMatrix/XField").GetComponent<TMP_InputField>().text),
-                                 int.Parse(panel.Find("CubeMatrix/YField").GetComponent<TMP_InputField>().text));
+        // Empty or non-numeric text counts as 1, the value MatrixUIManager puts back in the field.
+        CubeMatrix = new Vector2(int.TryParse(panel.Find("CubeMatrix/XField").GetComponent<TMP_InputField>().text, out int columnCount) ? columnCount : 1,
+                                 int.TryParse(panel.Find("CubeMatrix/YField").GetComponent<TMP_InputField>().text, out int rowCount) ? rowCount : 1);
 
         // An octave is one row of twelve keys, named by their semitone.
         int columns = Mode == GameMode.SEQUENCE ? 12 : (int)CubeMatrix.x;

@@ -108,19 +108,19 @@ public class ReflexVRData : MonoBehaviour
             SizeMultiplier = GameObject.Find("Paramétrage de la séance/InternalInformations/SizeMultiplierSlider").GetComponent<Slider>().value;
             WallAngle = (int)GameObject.Find("Paramétrage de la séance/InternalInformations/WallLengthSlider").GetComponent<Slider>().value;
             WallScale = GameObject.Find("Paramétrage de la séance/InternalInformations/WallDistanceSlider").GetComponent<Slider>().value;
-            // TryParse leaves SessionTime at 0 for empty or invalid text. The int.Parse and
-            // float.Parse calls below throw instead.
+            // TryParse leaves SessionTime at 0 for empty or invalid text. Below, such text counts as
+            // 1 in the matrix fields, as MatrixUIManager resets it, and leaves DelayText unchanged.
             float.TryParse(GameObject.Find("Paramétrage de la séance/InternalInformations/SessionTimeInputField").GetComponent<TMP_InputField>().text, out SessionTime);
             WallHeight = GameObject.Find("Paramétrage de la séance/InternalInformations/WallHauteurSlider").GetComponent<Slider>().value;
             CubeMatrix = new Vector2(
-                                        int.Parse(GameObject.Find("Paramétrage de la séance/StroopContainer/CubeMatrixFieldX").GetComponent<TMP_InputField>().text),
-                                        int.Parse(GameObject.Find("Paramétrage de la séance/StroopContainer/CubeMatrixFieldY").GetComponent<TMP_InputField>().text)
+                                        int.TryParse(GameObject.Find("Paramétrage de la séance/StroopContainer/CubeMatrixFieldX").GetComponent<TMP_InputField>().text, out int x) ? x : 1,
+                                        int.TryParse(GameObject.Find("Paramétrage de la séance/StroopContainer/CubeMatrixFieldY").GetComponent<TMP_InputField>().text, out int y) ? y : 1
                                     );
             ConditionIsTextContent = GameObject.Find("Paramétrage de la séance/StroopContainer/ConditionIsTextContentToggle").GetComponent<Toggle>().isOn;
             var dropdown = GameObject.Find("Paramétrage de la séance/StroopContainer/ColorToPressDropdown").GetComponent<TMP_Dropdown>();
             // The option's display text is stored, not its index.
             ColorToPress = (dropdown.options[dropdown.value].text.Clone()) as string;
-            DelayText = float.Parse(GameObject.Find("Paramétrage de la séance/StroopContainer/DelayTextField").GetComponent<TMP_InputField>().text);
+            DelayText = float.TryParse(GameObject.Find("Paramétrage de la séance/StroopContainer/DelayTextField").GetComponent<TMP_InputField>().text, out float delay) ? delay : DelayText;
             WallSpacing = GameObject.Find("Paramétrage de la séance/InternalInformations/WallEspacementSlider").GetComponent<Slider>().value;
 
         }

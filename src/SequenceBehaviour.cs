@@ -35,7 +35,7 @@ public class SequenceBehaviour : MonoBehaviour
 
     private GridGenerationScript.GameMode _Mode;
     /// <summary>
-    /// Index of the note the user must play next. It starts at 0.
+    /// Index of the note the user must play next. Each playback starts it at 0.
     /// </summary>
     private int _IndexSequence;
 
@@ -59,6 +59,7 @@ public class SequenceBehaviour : MonoBehaviour
     public IEnumerator PlaySequence()
     {
         WaitingForInput = false;
+        _IndexSequence = 0;
         GameObject oldGO = null;
         yield return new WaitForSeconds(1);
 
@@ -101,9 +102,12 @@ public class SequenceBehaviour : MonoBehaviour
         }
 
         WaitingForInput = true;
-        // After playback, the note the user must play next is highlighted.
-        var semitoneNote = ((int)Sequence[_IndexSequence]).ToString();
-        _ActivatePianoNote(semitoneNote);
+        // After playback, the note the user must play next is highlighted; an empty sequence has none.
+        if (_IndexSequence < Sequence.Count)
+        {
+            var semitoneNote = ((int)Sequence[_IndexSequence]).ToString();
+            _ActivatePianoNote(semitoneNote);
+        }
     }
 
     /// <summary>

@@ -156,6 +156,7 @@ public class TextColorBehaviour : MonoBehaviour
                 Destroy(GameObject.Find("ReflexVRData"));
                 SceneManager.LoadScene("ReflexVR_Menu");
             }
+            return;
         }
 
         ButtonStart.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = texteActuel;

@@ -140,6 +140,7 @@ public class UtilsEventManager : MonoBehaviour
                 Destroy(GameObject.Find("ReflexVRData"));
                 SceneManager.LoadScene("ReflexVR_Menu");
             }
+            return;
         }
 
         button.transform.Find("Text").GetComponent<TextMeshProUGUI>().text = "Arrêter la séance";

@@ -26,9 +26,9 @@ public class WallMeshBuilder : MonoBehaviour
 
         float distance = GameObject.Find("CanvasUI/WallConfigurationPanel").transform.Find("WallDistance/Slider").GetComponent<Slider>().value;
         float spacing = GameObject.Find("CanvasUI/WallConfigurationPanel").transform.Find("WallEspacement/Slider").GetComponent<Slider>().value;
-        // float.Parse throws on empty or non-numeric text and reads the number in the current
-        // culture.
-        float CubeVerticalNumber = float.Parse(GameObject.Find("CanvasUI/WallConfigurationPanel").transform.Find("CubeMatrix/YField").GetComponent<TMP_InputField>().text);
+        // The number is read in the current culture. Empty or non-numeric text counts as one row,
+        // the value MatrixUIManager puts back in the field.
+        float CubeVerticalNumber = float.TryParse(GameObject.Find("CanvasUI/WallConfigurationPanel").transform.Find("CubeMatrix/YField").GetComponent<TMP_InputField>().text, out float rows) ? rows : 1;
 
         Grid = GetComponent<GridGenerationScript>();
 
@@ -72,6 +72,8 @@ public class WallMeshBuilder : MonoBehaviour
             MeshFilter filter = go.GetComponent<MeshFilter>();
             if (filter != null)
             {
+                // The mesh that the last build made is replaced, so it is released.
+                Destroy(filter.sharedMesh);
                 filter.mesh = mesh;
             }
         }
@@ -132,6 +134,8 @@ public class WallMeshBuilder : MonoBehaviour
             MeshFilter filter = go.GetComponent<MeshFilter>();
             if (filter != null)
             {
+                // The mesh that the last build made is replaced, so it is released.
+                Destroy(filter.sharedMesh);
                 filter.mesh = mesh;
             }
         }

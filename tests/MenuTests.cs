@@ -63,9 +63,14 @@ public class MenuTests
     [Fact]
     public void SettingsObjectLivesAcrossScenesAndStaysSingle()
     {
-        Play.Session(GridGenerationScript.GameMode.REFLEX, () => Play.Menu<TMP_InputField>("InternalInformations/SessionTimeInputField").text = "soon");
+        Play.Session(GridGenerationScript.GameMode.STROOP, () =>
+        {
+            Play.Menu<TMP_InputField>("InternalInformations/SessionTimeInputField").text = "soon";
+            Play.Menu<TMP_InputField>("StroopContainer/CubeMatrixFieldY").text = "";
+            Play.Menu<TMP_InputField>("StroopContainer/DelayTextField").text = "soon";
+        });
         var data = ReflexVRData._Instance;
-        Assert.Equal(0f, data.SessionTime);
+        Assert.Equal((0f, new Vector2(3, 1), 2.5f), (data.SessionTime, data.CubeMatrix, data.DelayText));
         Assert.Same(data, Play.Get<ReflexVRData>("ReflexVRData"));
 
         Play.Frames(1, KeyCode.Escape);

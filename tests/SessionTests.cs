@@ -1,5 +1,6 @@
 using System;
 using System.IO;
+using System.Linq;
 using TMPro;
 using UnityEngine;
 using UnityEngine.UI;
@@ -68,10 +69,12 @@ public class SessionTests
         Assert.True(first);
 
         Play.Seconds(1.5f);
+        Play.Get<TMP_InputField>(Panel + "CubeMatrix/YField").text = "";
         size.value = 1.4f;
         size.value = 1.2f;
         Assert.False(first);
         Assert.Equal(1.2f, size.value);
+        Assert.Equal((3, 0.7f), (Play.Wall.transform.childCount, Play.Wall.GetComponent<MeshFilter>().mesh.vertices.Max(v => v.y)));
         Assert.Equal(Vector3.one * 1.39f, Play.Wall.transform.GetChild(0).localScale);
 
         var spacing = Play.Get<Slider>(Panel + "WallEspacement/Slider");
