@@ -67,7 +67,7 @@ public class GridGenerationScript : MonoBehaviour
                 }
                 else
                 {
-                    float angle = 0.017453292f * (180 - WallAngle / 2f + share * WallAngle);
+                    float angle = Mathf.Deg2Rad * (180 - WallAngle / 2f + share * WallAngle);
                     holder.transform.localPosition = new Vector3(Mathf.Cos(angle) * distance, y, Mathf.Sin(angle) * distance);
                 }
 

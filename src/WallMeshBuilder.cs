@@ -92,7 +92,7 @@ public class WallMeshBuilder : MonoBehaviour
                 for (int i = degreSyst; i <= a2; ++i)
                 {
                     //assign vertices
-                    vertices[j * nSeg + i - degreSyst] = new Vector3(1 * Mathf.Cos(0.017453292f * i) * distance, j * height, 1 * Mathf.Sin(0.017453292f * i) * distance);
+                    vertices[j * nSeg + i - degreSyst] = new Vector3(1 * Mathf.Cos(Mathf.Deg2Rad * i) * distance, j * height, 1 * Mathf.Sin(Mathf.Deg2Rad * i) * distance);
                 }
             }
 
