@@ -82,7 +82,7 @@ public class ReflexVRData : MonoBehaviour
                 {
                     if (panels[i][j] != null)
                     {
-                        panels[i][j].SetActive((i == index) ? true : false);
+                        panels[i][j].SetActive(i == index);
                     }
                 }
             }
@@ -98,7 +98,7 @@ public class ReflexVRData : MonoBehaviour
 
         // The settings panel is reactivated first because GameObject.Find only returns active
         // objects.
-        GameObject.Find("StroopVR").transform.GetChild(0).transform.Find("Paramétrage de la séance").gameObject.SetActive(true);
+        GameObject.Find("StroopVR").transform.GetChild(0).Find("Paramétrage de la séance").gameObject.SetActive(true);
 
         if (!ProtocolStroop)
         {
@@ -119,7 +119,7 @@ public class ReflexVRData : MonoBehaviour
             ConditionIsTextContent = GameObject.Find("Paramétrage de la séance/StroopContainer/ConditionIsTextContentToggle").GetComponent<Toggle>().isOn;
             var dropdown = GameObject.Find("Paramétrage de la séance/StroopContainer/ColorToPressDropdown").GetComponent<TMP_Dropdown>();
             // The option's display text is stored, not its index.
-            ColorToPress = (dropdown.options[dropdown.value].text.Clone()) as string;
+            ColorToPress = dropdown.options[dropdown.value].text;
             DelayText = float.TryParse(GameObject.Find("Paramétrage de la séance/StroopContainer/DelayTextField").GetComponent<TMP_InputField>().text, out float delay) ? delay : DelayText;
             WallSpacing = GameObject.Find("Paramétrage de la séance/InternalInformations/WallEspacementSlider").GetComponent<Slider>().value;
 

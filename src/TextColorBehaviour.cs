@@ -432,7 +432,7 @@ public class TextColorBehaviour : MonoBehaviour
         m_utilsEventManager = GetComponent<UtilsEventManager>();
         _Mode = GetComponent<GridGenerationScript>().Mode;
 
-        if ((int)_Mode >= 1)
+        if (_Mode >= GridGenerationScript.GameMode.REFLEX)
         {
             GameObject.Find("Debug").GetComponent<TextMeshPro>().text = "Score: " + CorrectPressed.ToString() + " / " + TotalPressed.ToString();
             GameObject.Find("Debug").GetComponentInChildren<TextMeshProUGUI>().text = "Score: " + CorrectPressed.ToString() + " / " + TotalPressed.ToString();

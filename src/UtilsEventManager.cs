@@ -122,7 +122,7 @@ public class UtilsEventManager : MonoBehaviour
         {
             // Exactly one preset stays enabled, the one at index. An out-of-range index leaves all
             // of them disabled.
-            presets[i].enabled = index == i ? true : false;
+            presets[i].enabled = index == i;
         }
     }
 

@@ -37,16 +37,13 @@ public class WallMeshBuilder : MonoBehaviour
         int degreSyst = (360 - WallAngle) / 2;
         int a2 = 360 - degreSyst;
 
-        float height = 1.0f;
-
         // One row takes 0.7, and each further row adds the spacing. For example, 4 rows with
         // spacing 0.2 give 0.7 + 3 * 0.2 = 1.3.
-        height = 0.7f + (CubeVerticalNumber - 1) * spacing;
+        float height = 0.7f + (CubeVerticalNumber - 1) * spacing;
         WallHeight = height;
 
         if (Grid.FlatWall)
         {
-            int nSeg = a2 - degreSyst + 1;
             Vector3[] vertices = new Vector3[8];
             int[] triangles = { 0, 2, 1, 0, 3, 2, 2, 3, 4, 2, 4, 5, 1, 2, 5, 1, 5, 6, 0, 7, 4, 0, 4, 3, 5, 4, 7, 5, 7, 6, 0, 6, 7, 0, 1, 6 };
             Vector2[] uv = { new Vector2(0, 0), new Vector2(1, 0),new Vector2(1, 1),new Vector2(0, 1),
@@ -92,7 +89,7 @@ public class WallMeshBuilder : MonoBehaviour
                 for (int i = degreSyst; i <= a2; ++i)
                 {
                     //assign vertices
-                    vertices[j * nSeg + i - degreSyst] = new Vector3(1 * Mathf.Cos(Mathf.Deg2Rad * i) * distance, j * height, 1 * Mathf.Sin(Mathf.Deg2Rad * i) * distance);
+                    vertices[j * nSeg + i - degreSyst] = new Vector3(Mathf.Cos(Mathf.Deg2Rad * i) * distance, j * height, Mathf.Sin(Mathf.Deg2Rad * i) * distance);
                 }
             }
 
