@@ -19,12 +19,12 @@ public class CubeSequenceAction : MonoBehaviour {
 
 	public void PressPianoNote()
 	{
-		var sbComponents = GetComponent<UnityEngine.Renderer> ();
+		var cubeRenderer = GetComponent<UnityEngine.Renderer> ();
 		var activatedSequenceBehaviour = _GetActivatedSequenceBehaviour ();
 
 		if (activatedSequenceBehaviour != null)
 		{
-			sbComponents.sharedMaterial = activatedSequenceBehaviour.ActivatedMaterial;
+			cubeRenderer.sharedMaterial = activatedSequenceBehaviour.ActivatedMaterial;
 			Debug.Log (this.gameObject.name);
 		}
 
@@ -45,7 +45,7 @@ public class CubeSequenceAction : MonoBehaviour {
 
 	public void ReleaseCorrectPianoNote()
 	{
-		var sbComponents = GetComponent<UnityEngine.Renderer> ();
+		var cubeRenderer = GetComponent<UnityEngine.Renderer> ();
 		var activatedSequenceBehaviour = _GetActivatedSequenceBehaviour ();
 
 		if (activatedSequenceBehaviour != null)
@@ -53,46 +53,46 @@ public class CubeSequenceAction : MonoBehaviour {
 			// A parent with neither tag keeps the pressed material.
 			if (transform.parent.gameObject.tag == "Tone")
 			{
-				sbComponents.sharedMaterial = activatedSequenceBehaviour.ToneMaterial;
+				cubeRenderer.sharedMaterial = activatedSequenceBehaviour.ToneMaterial;
 			}
 
 			else if (transform.parent.gameObject.tag == "Semitone")
 			{
-				sbComponents.sharedMaterial = activatedSequenceBehaviour.SemitoneMaterial;
+				cubeRenderer.sharedMaterial = activatedSequenceBehaviour.SemitoneMaterial;
 			}
 		}
 	}
 
 	public void WrongPressPianoNote()
 	{
-		var sbComponents = GetComponent<UnityEngine.Renderer> ();
+		var cubeRenderer = GetComponent<UnityEngine.Renderer> ();
 		var activatedSequenceBehaviour = _GetActivatedSequenceBehaviour ();
 
 		if (activatedSequenceBehaviour != null)
 		{
-			sbComponents.sharedMaterial = activatedSequenceBehaviour.WrongMaterial;
+			cubeRenderer.sharedMaterial = activatedSequenceBehaviour.WrongMaterial;
 		}
 	}
 
 	public void ReleaseWrongPianoNote()
 	{
-		var sbComponents = GetComponent<UnityEngine.Renderer> ();
+		var cubeRenderer = GetComponent<UnityEngine.Renderer> ();
 		var activatedSequenceBehaviour = _GetActivatedSequenceBehaviour ();
 
 		if (activatedSequenceBehaviour != null)
 		{
-			sbComponents.sharedMaterial = activatedSequenceBehaviour.HighlightMaterial;
+			cubeRenderer.sharedMaterial = activatedSequenceBehaviour.HighlightMaterial;
 		}
 	}
 
 	public void HighlightPianoNote()
 	{
-		var sbComponents = GetComponent<UnityEngine.Renderer> ();
+		var cubeRenderer = GetComponent<UnityEngine.Renderer> ();
 		var activatedSequenceBehaviour = _GetActivatedSequenceBehaviour ();
 
 		if (activatedSequenceBehaviour != null)
 		{
-			sbComponents.sharedMaterial = activatedSequenceBehaviour.HighlightMaterial;
+			cubeRenderer.sharedMaterial = activatedSequenceBehaviour.HighlightMaterial;
 			if (_FreeMode == false)
 			{
 				NeedActivation = true;

@@ -204,8 +204,8 @@ public class TextColorBehaviour : MonoBehaviour
     {
         if (_Mode == GridGenerationScript.GameMode.REFLEX)
         {
-            int totalDampier = transform.GetChild(0).childCount;
-            for (int j = 0; j < totalDampier; j++)
+            int cubeCount = transform.GetChild(0).childCount;
+            for (int j = 0; j < cubeCount; j++)
             {
                 transform.GetChild(0).GetChild(j).GetChild(0).GetComponent<MeshRenderer>().material = DeactivatedMaterial;
                 
@@ -214,10 +214,10 @@ public class TextColorBehaviour : MonoBehaviour
         // Reflex mode clears every cube first, then waits DelayText before lighting one.
         yield return new WaitForSeconds(DelayText);
 
-        foreach (Transform itemctrl in transform)
+        foreach (Transform wall in transform)
         {
-            // Only the first active panel is used; the breaks stop after it.
-            if (itemctrl.gameObject.activeInHierarchy == true)
+            // Only the first active wall is used; the breaks stop after it.
+            if (wall.gameObject.activeInHierarchy == true)
             {
                 if (_Mode == GridGenerationScript.GameMode.REFLEX && WrongPourcent > 0)
                 {
@@ -228,21 +228,21 @@ public class TextColorBehaviour : MonoBehaviour
                         WrongTimer = 5f;
                         // A wrong cube replaces the target for this round; after WrongTimer runs
                         // out, Update starts the next round.
-                        GameObject damp = itemctrl.GetChild(UnityEngine.Random.Range(0, itemctrl.childCount)).gameObject;
-                        if (damp != null)
+                        GameObject wrongCube = wall.GetChild(UnityEngine.Random.Range(0, wall.childCount)).gameObject;
+                        if (wrongCube != null)
                         {
-                            damp.transform.Find("Cube").GetComponent<Renderer>().sharedMaterial = WrongMaterial;
+                            wrongCube.transform.Find("Cube").GetComponent<Renderer>().sharedMaterial = WrongMaterial;
                         }
                         break;
                     }
                 }
 
-                GameObject rndDampier = itemctrl.GetChild(UnityEngine.Random.Range(0, itemctrl.childCount)).gameObject;
-                if (rndDampier != null)
+                GameObject rndCube = wall.GetChild(UnityEngine.Random.Range(0, wall.childCount)).gameObject;
+                if (rndCube != null)
                 {
-                    rndDampier.transform.Find("Cube").GetComponent<Renderer>().sharedMaterial = NeedActivationMaterial;
-                    rndDampier.transform.Find("Cube").GetComponent<AudioSource>().Play();
-                    rndDampier.transform.Find("Cube").GetComponent<CubeTextColorAction>().NeedActivation = true;
+                    rndCube.transform.Find("Cube").GetComponent<Renderer>().sharedMaterial = NeedActivationMaterial;
+                    rndCube.transform.Find("Cube").GetComponent<AudioSource>().Play();
+                    rndCube.transform.Find("Cube").GetComponent<CubeTextColorAction>().NeedActivation = true;
                     _LastActivationCube = DateTime.Now;
                 }
                 break;
@@ -261,20 +261,20 @@ public class TextColorBehaviour : MonoBehaviour
             yield break;
         }
 
-        foreach (Transform itemctrl in transform)
+        foreach (Transform wall in transform)
         {
-            if (itemctrl.gameObject.activeInHierarchy == true)
+            if (wall.gameObject.activeInHierarchy == true)
             {
                 int randomValue = 0;
                 //monpanel
                 randomValue = UnityEngine.Random.Range(1000, 2000);
                 // Reduces 1000 to 1999 modulo the child count by subtraction. An empty panel never
                 // leaves this loop.
-                while (randomValue >= itemctrl.childCount)
+                while (randomValue >= wall.childCount)
                 {
-                    randomValue -= itemctrl.childCount;
+                    randomValue -= wall.childCount;
                 }
-                GameObject rndCube = itemctrl.GetChild(randomValue).gameObject;
+                GameObject rndCube = wall.GetChild(randomValue).gameObject;
                 // enfant du panel
                 if (rndCube != null)
                 {

@@ -34,8 +34,8 @@ public class WallMeshBuilder : MonoBehaviour
 
         // The arc is centred on 180 degrees. For example, WallAngle 90 gives 135 to 225. Integer
         // division widens odd angles: 91 gives 134 to 226.
-        int degreSyst = (360 - WallAngle) / 2;
-        int a2 = 360 - degreSyst;
+        int firstDegree = (360 - WallAngle) / 2;
+        int lastDegree = 360 - firstDegree;
 
         // One row takes 0.7, and each further row adds the spacing. For example, 4 rows with
         // spacing 0.2 give 0.7 + 3 * 0.2 = 1.3.
@@ -76,7 +76,7 @@ public class WallMeshBuilder : MonoBehaviour
         }
         else
         {
-            int nSeg = a2 - degreSyst + 1;
+            int nSeg = lastDegree - firstDegree + 1;
             // There is one vertex per whole degree in a bottom row and a top row. With nSeg 91
             // that gives 182 vertices and 6 * 90 = 540 triangle indices.
             Vector3[] vertices = new Vector3[2 * nSeg];
@@ -86,39 +86,39 @@ public class WallMeshBuilder : MonoBehaviour
 
             for (int j = 0; j < 2; ++j)
             {
-                for (int i = degreSyst; i <= a2; ++i)
+                for (int i = firstDegree; i <= lastDegree; ++i)
                 {
                     //assign vertices
-                    vertices[j * nSeg + i - degreSyst] = new Vector3(Mathf.Cos(Mathf.Deg2Rad * i) * distance, j * height, Mathf.Sin(Mathf.Deg2Rad * i) * distance);
+                    vertices[j * nSeg + i - firstDegree] = new Vector3(Mathf.Cos(Mathf.Deg2Rad * i) * distance, j * height, Mathf.Sin(Mathf.Deg2Rad * i) * distance);
                 }
             }
 
             //assign triangles
-            int counter2 = 0;
+            int triangleIndex = 0;
 
-            for (int a = degreSyst; a <= a2 - 1; ++a)
+            for (int a = firstDegree; a <= lastDegree - 1; ++a)
             {
                 // Each degree step forms a quad of two triangles: bottom i, i+1 and top i+nSeg,
                 // i+nSeg+1.
-                triangles[counter2] = a - degreSyst;
-                triangles[counter2 + 1] = a - degreSyst + 1;
-                triangles[counter2 + 2] = a - degreSyst + nSeg;
+                triangles[triangleIndex] = a - firstDegree;
+                triangles[triangleIndex + 1] = a - firstDegree + 1;
+                triangles[triangleIndex + 2] = a - firstDegree + nSeg;
 
-                triangles[counter2 + 3] = a - degreSyst + 1;
-                triangles[counter2 + 4] = a - degreSyst + nSeg + 1;
-                triangles[counter2 + 5] = a - degreSyst + nSeg;
+                triangles[triangleIndex + 3] = a - firstDegree + 1;
+                triangles[triangleIndex + 4] = a - firstDegree + nSeg + 1;
+                triangles[triangleIndex + 5] = a - firstDegree + nSeg;
 
-                counter2 += 6;
+                triangleIndex += 6;
             }
 
             //assign uv
             for (int k = 0; k < 2; ++k)
             {
-                for (int l = degreSyst; l <= a2; ++l)
+                for (int l = firstDegree; l <= lastDegree; ++l)
                 {
                     // u uses the absolute angle over nSeg. For 135 to 225 with nSeg 91, u runs
                     // from about 1.48 to 2.47.
-                    uv[k * nSeg + l - degreSyst] = new Vector2((float)l / nSeg, k);
+                    uv[k * nSeg + l - firstDegree] = new Vector2((float)l / nSeg, k);
                 }
             }
 
