@@ -1,5 +1,4 @@
 using System;
-using System.IO;
 using UnityEngine;
 using UnityEngine.UI;
 using UnityEngine.SceneManagement;
@@ -143,7 +142,7 @@ public class StroopManager : MonoBehaviour
             // being read beyond its end.
             if(m_inc > 5)
             {
-                if (File.Exists(Application.dataPath + "/../gp.lock"))
+                if (GPIsOn.IsOn())
                 {
                     Application.Quit();
                 }
